@@ -1,0 +1,66 @@
+using Xamarin.Forms;
+
+namespace Authentication.Controls
+{
+    public partial class Field : ContentView
+    {
+        public static readonly BindableProperty ValueProperty =
+            BindableProperty.Create(nameof(Value), typeof(string), typeof(Field), null, propertyChanged: OnPropertyChanged,
+                defaultBindingMode: BindingMode.TwoWay);
+
+        public Field()
+        {
+            InitializeComponent();
+        }
+
+        public bool IsRTL
+        {
+            set
+            {
+                if (value)
+                {
+                    HorizontalOptions = LayoutOptions.End;
+
+                    var title = Title;
+                    var value1 = Value;
+
+                    ((Label)(layout.Children)[1]).Text = title;
+                    ((Label)(layout.Children)[1]).FontAttributes = FontAttributes.Bold;
+                    ((Label)(layout.Children)[0]).Text = value1;
+                    ((Label)(layout.Children)[0]).FontAttributes = FontAttributes.None;
+                }
+                else
+                {
+                    HorizontalOptions = LayoutOptions.Start;
+
+                    var title = Title;
+                    var value1 = Value;
+
+                    ((Label)(layout.Children)[0]).Text = title;
+                    ((Label)(layout.Children)[1]).Text = value1;
+                }
+            }
+        }
+
+        public string Value
+        {
+            get => (string)GetValue(ValueProperty);
+            set
+            {
+                SetValue(ValueProperty, value);
+                valueLabel.Text = value;
+            }
+        }
+
+        public string Title
+        {
+            get => titleLabel.Text;
+            set => titleLabel.Text = value;
+        }
+
+        private static void OnPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((Field)bindable).valueLabel.Text = newValue?.ToString();
+        }
+    }
+}

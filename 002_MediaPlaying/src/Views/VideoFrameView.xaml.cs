@@ -1,0 +1,11 @@
+namespace MediaPlaying.Views
+{
+    /// <summary>
+    /// Device orientation the video frame lays out for.
+    /// </summary>
+    public enum ScreenOrientation
+    {
+        Portrait,
+        Landscape
+    }
+}
