@@ -1,7 +1,10 @@
 using Prism.Events;
 using Prism.Ioc;
 using Prism.Modularity;
-using Shared.Models.Qualification;
+using Authentication.Services;
+using Authentication.ViewModels;
+using Authentication.Views;
+using Shared.Models.Interfaces;
 
 namespace Authentication
 {
@@ -12,6 +15,17 @@ namespace Authentication
         /// </summary>
         public void OnInitialized(IContainerProvider containerProvider)
         {
+        }
+
+        /// <summary>
+        /// Both login pages share LoginPageViewModel; neither sets its own BindingContext.
+        /// </summary>
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<TvLoginPage, LoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<MobileLoginPage, LoginPageViewModel>();
+            containerRegistry.Register<IAuthenticationService, XtreamAuthenticationService>();
+            containerRegistry.Register<IHttpService, HttpService>();
         }
     }
 }

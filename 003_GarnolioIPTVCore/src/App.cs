@@ -3,7 +3,6 @@ using MediaPlaying;
 using Prism;
 using Prism.Ioc;
 using Shared.Models.Helpers;
-using Shared.Models.ModuleInterfaces;
 using System;
 using Xamarin.Forms;
 

@@ -10,8 +10,10 @@ namespace Shared.Models.Enums
         Left,
         Right,
         Enter,
-        Del,
+        Backspace,
         Blue,
-        Yellow
+        Yellow,
+        None,
+        Center
     }
 }

@@ -9,6 +9,8 @@ namespace Shared.Models.Enums
         Hidden,
         Stopped,
         Released,
-        Nothing
+        Nothing,
+        Prepared,
+        Playing
     }
 }

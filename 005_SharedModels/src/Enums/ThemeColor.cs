@@ -8,6 +8,7 @@ namespace Shared.Models.Enums
         Dark,
         Water,
         Lava,
-        None
+        None,
+        Orange
     }
 }
