@@ -11,8 +11,6 @@ using Xamarin.Forms;
 using Android.Views;
 using Shared.Models;
 using Android.Content.Res;
-using Toolbar = Android.Widget.Toolbar;
-using Android.Graphics;
 using Prism.Events;
 
 namespace Garnolio.IPTV.Droid

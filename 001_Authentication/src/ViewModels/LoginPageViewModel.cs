@@ -55,7 +55,11 @@ namespace Authentication.ViewModels
         public bool IsButtonLocked
         {
             get => _isButtonLocked;
-            private set => SetProperty(ref _isButtonLocked, value);
+            private set
+            {
+                SetProperty(ref _isButtonLocked, value);
+                LoginCommand.RaiseCanExecuteChanged();
+            }
         }
 
         private async void Login()
