@@ -216,8 +216,11 @@ namespace Launcher
                 var selected = row.Cell.BindingContext == list.SelectedItem && row.Index >= 0 ? "> " : "  ";
                 Console.WriteLine(row.Index < 0 ? $"    # {row.Text}" : $"    {selected}{row.Text}{color}");
             }
-            if (_activity.ScrollTargets.TryGetValue(list, out var target))
-                Console.WriteLine("    scrolled to: " + CellText(Rows(list).FirstOrDefault(r => r.Index >= 0 && r.Cell.BindingContext == target).Cell));
+            var target = _activity.ScrollTargets.TryGetValue(list, out var item)
+                ? Rows(list).FirstOrDefault(r => r.Index >= 0 && r.Cell.BindingContext == item).Cell
+                : null;
+            if (target != null)
+                Console.WriteLine("    scrolled to: " + CellText(target));
         }
     }
 }

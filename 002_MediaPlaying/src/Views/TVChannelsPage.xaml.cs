@@ -317,9 +317,10 @@ namespace MediaPlaying.Views
 				// new player is already bound when the source is assigned again.
 				VideoPlayer.SetBinding(Controls.VideoPlayerView.VideoSourceProperty, binding);
 				Minimize();
-				// This assigns the current source back to itself after the new binding exists. It
-				// throws if SelectedChannel is null.
-				vm.SelectedChannel.DirectSource = vm.SelectedChannel.DirectSource;
+				// This assigns the current source back to itself after the new binding exists. With
+				// focus on the categories no channel is selected, and there is nothing to assign.
+				if (vm.SelectedChannel != null)
+					vm.SelectedChannel.DirectSource = vm.SelectedChannel.DirectSource;
 			}
 
 			// Column 2, row 1 is the same cell the XAML gives the player.

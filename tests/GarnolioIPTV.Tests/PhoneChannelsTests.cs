@@ -1,0 +1,89 @@
+using System.Threading;
+using Xunit;
+
+namespace GarnolioIPTV.Tests
+{
+    /// <summary>
+    /// Job 6: the phone's channel screen, through the launcher.
+    /// </summary>
+    public class PhoneChannelsTests
+    {
+        [Fact]
+        public void GroupsCategoryScrollSearchAndPlay()
+        {
+            using var session = LauncherSession.SignedInPhone();
+            var screen = session.Show();
+            Assert.Contains("  list ChannelList:\n    # Favourites\n    # News\n      World News 24 (white)", screen);
+            Assert.Contains("  list CategoryList:\n      Favourites (white)\n      News (white)\n      Sport (white)\n      Movies (white)\n", screen);
+
+            session.Send("tap CategoryList Sport");
+            Assert.Contains("    scrolled to: Football One", session.Show());
+
+            session.Send("tap SearchBar", "type ne");
+            screen = session.Show();
+            Assert.Contains("  list ChannelList:\n    # News\n      World News 24 (white)\n      City News (white)\n      Business Today (white)\n"
+                            + "    # Sport\n      Football One (white)\n    # Movies\n      Classic Cinema (white)\n", screen);
+
+            session.Send("tap ChannelList Football One");
+            Assert.Contains("player VideoPlayer: source \"http://streams.panel.example/live/201.m3u8\"", session.Show());
+        }
+
+        [Fact]
+        public void FavouritesToggleByContextActionAndStayAfterARestart()
+        {
+            var dataHome = LauncherSession.NewDataHome();
+            using (var session = LauncherSession.SignedInPhone(dataHome))
+            {
+                session.Send("hold ChannelList City News Favourite", "hold ChannelList Tennis Live Favourite");
+                Assert.Contains("    # Favourites\n      City News (yellow)\n      Tennis Live (yellow)\n    # News", session.Show());
+                session.Send("hold ChannelList Tennis Live Favourite");
+                var screen = session.Show();
+                Assert.Contains("    # Favourites\n      City News (yellow)\n    # News", screen);
+                Assert.Contains("      Tennis Live (white)", screen);
+            }
+
+            using (var session = new LauncherSession(dataHome))
+            {
+                session.Send("tap Password", "type alice-pass", "tap SignInButton");
+                session.WaitFor("page: MobileChannelsPage");
+                Assert.Contains("    # Favourites\n      City News (yellow)\n    # News", session.Show());
+            }
+        }
+
+        [Fact]
+        public void FullScreenRotationSleepAndBack()
+        {
+            using var session = LauncherSession.SignedInPhone();
+            session.Send("tap ChannelList City News", "tap VideoPlayer");
+            var screen = session.Show();
+            Assert.Contains("full screen: yes at 0,0.5,1,0.5", screen);
+            Assert.Contains("window: full screen keep screen on", screen);
+            session.Send("back");
+            screen = session.Show();
+            Assert.Contains("full screen: no at 0.97,0.97,0.5,0.25", screen);
+            Assert.Contains("  window:\n", screen);
+
+            session.Send("rotate");
+            screen = session.Show();
+            Assert.Contains("CategoryListLayout at 0,0,0.15,1", screen);
+            Assert.Contains("ChannelsLayout at 0.3,0.3,0.4,1", screen);
+            Assert.Contains("full screen: no at 1,1,0.4,1", screen);
+
+            session.Send("sleep", "resume", "tap ChannelList Tennis Live");
+            Assert.Contains("player VideoPlayer: source \"http://streams.panel.example/live/202.m3u8\", Prepared, full screen: no at 1,1,0.4,1",
+                session.Show());
+
+            session.Send("back");
+            session.WaitFor("page: MobileLoginPage");
+        }
+
+        [Fact]
+        public void SubscriptionLineHidesAfterFiveSeconds()
+        {
+            using var session = LauncherSession.SignedInPhone();
+            Assert.Contains("label: Subscription ends at", session.Show());
+            Thread.Sleep(5500);
+            Assert.DoesNotContain("Subscription ends at", session.Show());
+        }
+    }
+}
