@@ -63,10 +63,10 @@ namespace Launcher
                     else
                         input.Text += rest;
                     break;
-                case "tap":
+                case "tap" when words.Length > 1:
                     Tap(words[1], string.Join(" ", words.Skip(2)));
                     break;
-                case "hold":
+                case "hold" when words.Length > 3:
                     Hold(words[1], string.Join(" ", words.Skip(2)));
                     break;
                 case "rotate":
