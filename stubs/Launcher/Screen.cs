@@ -185,7 +185,7 @@ namespace Launcher
         {
             switch (element)
             {
-                case Label label when !string.IsNullOrEmpty(label.Text) && !(label.Parent is ViewCell):
+                case Label label when !string.IsNullOrEmpty(label.Text):
                     return $"label{name}: {label.Text}";
                 case Entry entry:
                     var text = entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text;
