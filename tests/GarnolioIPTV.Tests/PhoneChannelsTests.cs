@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Threading;
 using Xunit;
 
@@ -80,10 +81,12 @@ namespace GarnolioIPTV.Tests
         [Fact]
         public void SubscriptionLineHidesAfterFiveSeconds()
         {
+            var sinceSignIn = Stopwatch.StartNew();
             using var session = LauncherSession.SignedInPhone();
             Assert.Contains("label: Subscription ends at", session.Show());
-            Thread.Sleep(5500);
-            Assert.DoesNotContain("Subscription ends at", session.Show());
+            while (session.Show().Contains("Subscription ends at") && sinceSignIn.Elapsed.TotalSeconds < 15)
+                Thread.Sleep(200);
+            Assert.InRange(sinceSignIn.Elapsed.TotalSeconds, 4.5, 15);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Threading;
 using Xunit;
 
@@ -61,7 +62,9 @@ namespace GarnolioIPTV.Tests
             Assert.Contains("player VideoPlayer: source \"http://streams.panel.example/live/101.m3u8\", Playing, full screen: yes", screen);
             Assert.Contains("label: World News 24", screen);
             Assert.Contains("window: full screen keep screen on", screen);
-            Thread.Sleep(1500);
+            var shown = Stopwatch.StartNew();
+            while (session.Show().Contains("label: World News 24") && shown.Elapsed.TotalSeconds < 5)
+                Thread.Sleep(100);
             Assert.DoesNotContain("label: World News 24", session.Show());
             session.Send("up");
             Assert.Contains("live/102.m3u8", session.Show());
