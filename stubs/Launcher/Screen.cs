@@ -66,7 +66,7 @@ namespace Launcher
             }
 
             // A touch lands on the topmost view there that takes touches.
-            var target = new[] { element }.Concat(Descendants(element ?? new ContentView()).Reverse()).FirstOrDefault(IsTouchable);
+            var target = element == null ? null : Descendants(element).Reverse().Prepend(element).FirstOrDefault(IsTouchable);
             switch (target)
             {
                 case null:
@@ -210,14 +210,15 @@ namespace Launcher
 
         private static void ShowList(ListView list)
         {
-            foreach (var row in Rows(list))
+            var rows = Rows(list);
+            foreach (var row in rows)
             {
                 var color = (row.Cell as ViewCell)?.View is Label label ? $" ({ColorName(label.TextColor)})" : "";
                 var selected = row.Cell.BindingContext == list.SelectedItem && row.Index >= 0 ? "> " : "  ";
                 Console.WriteLine(row.Index < 0 ? $"    # {row.Text}" : $"    {selected}{row.Text}{color}");
             }
             var target = _activity.ScrollTargets.TryGetValue(list, out var item)
-                ? Rows(list).FirstOrDefault(r => r.Index >= 0 && r.Cell.BindingContext == item).Cell
+                ? rows.FirstOrDefault(r => r.Index >= 0 && r.Cell.BindingContext == item).Cell
                 : null;
             if (target != null)
                 Console.WriteLine("    scrolled to: " + CellText(target));
