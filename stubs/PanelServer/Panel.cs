@@ -86,7 +86,7 @@ namespace PanelServer
                 {
                     ["username"] = username,
                     ["auth"] = 1,
-                    ["exp_date"] = account["exp_date"].DeepClone()
+                    ["exp_date"] = account["exp_date"]?.DeepClone()
                 },
                 ["categories"] = new JsonObject { ["live"] = data["categories"].DeepClone() },
                 ["available_channels"] = channels

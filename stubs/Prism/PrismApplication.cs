@@ -44,6 +44,13 @@ namespace Prism.Unity
             }
 
             NavigationService = container.Resolve<INavigationService>();
+            ModalPopped += (sender, e) =>
+            {
+                // a page that back pops is navigated from, and the page it uncovers navigated to
+                var parameters = new NavigationParameters();
+                (e.Modal.BindingContext as INavigationAware)?.OnNavigatedFrom(parameters);
+                (PageNavigationService.TopPage?.BindingContext as INavigationAware)?.OnNavigatedTo(parameters);
+            };
             OnInitialized();
         }
 

@@ -39,7 +39,28 @@ namespace GarnolioIPTV.Tests
             }
 
             using (var session = new LauncherSession(dataHome))
+            {
                 Assert.Contains("entry Password: \"**********\"", session.Show());
+                session.Send("tap SwitchRememberPassword", "tap SignInButton");
+                session.WaitFor("page: MobileChannelsPage");
+            }
+
+            using (var session = new LauncherSession(dataHome))
+                Assert.Contains("entry Password: \"\"", session.Show());
+        }
+
+        [Fact]
+        public void BackToTheLoginPageLetsTheUserSignInAgain()
+        {
+            using var session = LauncherSession.SignedInPhone();
+            session.Send("back");
+            session.WaitFor("page: MobileLoginPage");
+            session.Send("tap SignInButton");
+            session.WaitFor("page: MobileChannelsPage");
+            session.Send("back");
+            session.WaitFor("page: MobileLoginPage");
+            session.Send("tap Password", "type x");
+            Assert.Contains("button SignInButton: Sign in\n", session.Show());
         }
 
         [Fact]

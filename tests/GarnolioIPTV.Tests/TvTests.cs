@@ -28,19 +28,30 @@ namespace GarnolioIPTV.Tests
         [Fact]
         public void TvSignInByRemote()
         {
-            using var session = new LauncherSession(LauncherSession.NewDataHome(), tv: true);
-            session.Send("down");
-            Assert.Contains("button EmailAddress.MainButton:  [focused]", session.Show());
-            session.Send("center", "type alice", "down");
-            var screen = session.Show();
-            Assert.Contains("entry EmailAddress.MainEntry: \"alice\"", screen);
-            Assert.Contains("button Password.MainButton:  [focused]", screen);
-            session.Send("center", "type alice-pass", "down", "center");
-            Assert.Contains("switch SwitchRememberPassword: on [focused]", session.Show());
-            session.Send("down", "down");
-            Assert.Contains("button EmailAddress.MainButton:  [focused]", session.Show());
-            session.Send("down", "down", "down", "center");
-            session.WaitFor("page: TvChannelsPage");
+            var dataHome = LauncherSession.NewDataHome();
+            using (var session = new LauncherSession(dataHome, tv: true))
+            {
+                session.Send("down");
+                Assert.Contains("button EmailAddress.MainButton:  [focused]", session.Show());
+                session.Send("center", "type alice", "down");
+                var screen = session.Show();
+                Assert.Contains("entry EmailAddress.MainEntry: \"alice\"", screen);
+                Assert.Contains("button Password.MainButton:  [focused]", screen);
+                session.Send("center", "type alice-pass", "down", "center");
+                Assert.Contains("switch SwitchRememberPassword: on [focused]", session.Show());
+                session.Send("down", "down");
+                Assert.Contains("button EmailAddress.MainButton:  [focused]", session.Show());
+                session.Send("down", "down", "down", "center");
+                session.WaitFor("page: TvChannelsPage");
+            }
+
+            using (var session = new LauncherSession(dataHome, tv: true))
+            {
+                var screen = session.Show();
+                Assert.Contains("entry EmailAddress.MainEntry: \"alice\"", screen);
+                Assert.Contains("entry Password.MainEntry: \"**********\"", screen);
+                Assert.Contains("button SignInButton: Sign in [focused]", screen);
+            }
         }
 
         [Fact]
@@ -94,8 +105,10 @@ namespace GarnolioIPTV.Tests
                 Assert.Contains("player VideoPlayer: source \"\"", session.Show());
             }
 
-            using (var session = SignedInTv(dataHome))
+            using (var session = new LauncherSession(dataHome, tv: true))
             {
+                session.Send("down", "down", "center", "type alice-pass", "down", "down", "center");
+                session.WaitFor("page: TvChannelsPage");
                 Assert.Contains("  list ChannelListView:\n      Business Today (yellow)\n  window:", session.Show());
                 session.Send("right", "yellow", "left");
                 Assert.Contains("  list ChannelListView:\n  window:", session.Show());

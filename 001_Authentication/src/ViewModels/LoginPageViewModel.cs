@@ -74,9 +74,8 @@ namespace Authentication.ViewModels
                 //save current username
                 Settings.Username = Username;
 
-                // saving password only in case remember password checkbox has been marked
-                if (IsRememberPassword)
-                    Settings.Password = Password;
+                // saving password only in case remember password checkbox has been marked, else forgetting it
+                Settings.Password = IsRememberPassword ? Password : string.Empty;
 
                 // save login parameters
                 Settings.LoginInfo = loginInfo;
