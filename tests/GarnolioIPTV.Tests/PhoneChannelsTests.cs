@@ -27,6 +27,10 @@ namespace GarnolioIPTV.Tests
 
             session.Send("tap ChannelList Football One");
             Assert.Contains("player VideoPlayer: source \"http://streams.panel.example/live/201.m3u8\"", session.Show());
+
+            session.Send("type ws", "tap CategoryList Movies", "tap CategoryList Favourites");
+            screen = session.Show();
+            Assert.Contains("  list ChannelList:\n    # News\n      World News 24 (white)\n      City News (white)\n  CategoryListLayout", screen);
         }
 
         [Fact]
@@ -37,17 +41,19 @@ namespace GarnolioIPTV.Tests
             {
                 session.Send("hold ChannelList City News Favourite", "hold ChannelList Tennis Live Favourite");
                 Assert.Contains("    # Favourites\n      City News (yellow)\n      Tennis Live (yellow)\n    # News", session.Show());
-                session.Send("hold ChannelList Tennis Live Favourite");
+                session.Send("hold ChannelList City News Favourite");
                 var screen = session.Show();
-                Assert.Contains("    # Favourites\n      City News (yellow)\n    # News", screen);
-                Assert.Contains("      Tennis Live (white)", screen);
+                Assert.Contains("    # Favourites\n      Tennis Live (yellow)\n    # News", screen);
+                Assert.Contains("      City News (white)", screen);
+                session.Send("tap SearchBar", "type news", "hold ChannelList World News 24 Favourite");
+                Assert.Contains("    # Favourites\n      World News 24 (yellow)\n    # News", session.Show());
             }
 
             using (var session = new LauncherSession(dataHome))
             {
                 session.Send("tap Password", "type alice-pass", "tap SignInButton");
                 session.WaitFor("page: MobileChannelsPage");
-                Assert.Contains("    # Favourites\n      City News (yellow)\n    # News", session.Show());
+                Assert.Contains("    # Favourites\n      World News 24 (yellow)\n      Tennis Live (yellow)\n    # News", session.Show());
             }
         }
 

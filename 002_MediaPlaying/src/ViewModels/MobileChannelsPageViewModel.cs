@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using MediaPlaying.Helpers;
+using Shared.Models.Helpers;
 using Shared.Models.Models;
 
 namespace MediaPlaying.ViewModels
@@ -36,6 +37,9 @@ namespace MediaPlaying.ViewModels
             {
                 _sortedChannelBackup[0].Add(channel);
             }
+
+            // A search can hide favourites from SortedChannels[0], so the snapshot's whole list is saved.
+            Settings.SetFavourites(_sortedChannelBackup[0].Select(c => c.StreamId.ToString()).ToList());
         }
 
         protected override void Search(string value)

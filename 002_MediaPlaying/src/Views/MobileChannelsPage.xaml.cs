@@ -215,18 +215,22 @@ namespace MediaPlaying.Views
             MobileChannelsPageViewModel viewModel = BindingContext as MobileChannelsPageViewModel;
             if (viewModel != null)
             {
+                // A search can hide the tapped category's group; the list is then left as it is.
+                var groupIndex = viewModel.SortedChannels
+                                    .FirstOrDefault(c => c.Key.CategoryId == ((ChannelCategory)e.Item).CategoryId);
+                if (groupIndex == null)
+                    return;
+
                 // Favourites scrolls to the first item of group 1, not to a Favourites group, and
                 // aligns it to the end of the view.
                 if (((ChannelCategory)e.Item).CategoryId == "Favourites")
                 {
-                    ChannelList.ScrollTo(viewModel.SortedChannels[1][0], ScrollToPosition.End, false);
+                    if (viewModel.SortedChannels.Count > 1)
+                        ChannelList.ScrollTo(viewModel.SortedChannels[1][0], ScrollToPosition.End, false);
                 }
                 else
                 {
-                    // First throws if no group has this category id; indexing [0] throws on an
-                    // empty group.
-                    var groupIndex = viewModel.SortedChannels
-                                        .First(c => c.Key.CategoryId == ((ChannelCategory)e.Item).CategoryId);
+                    // indexing [0] throws on an empty group.
                     ChannelList.ScrollTo(groupIndex[0], ScrollToPosition.Center, false);
                 }
             }
