@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using MediaPlaying.Helpers;
@@ -66,8 +67,13 @@ namespace MediaPlaying.ViewModels
 
             // The whole favourites list is saved as StreamId strings on every toggle, so the
             // stored order follows the order in which channels were added.
-            Settings.SetFavourites(SortedChannels[0].Select(c => c.StreamId.ToString()).ToList());
+            Settings.SetFavourites(FavouriteChannels.Select(c => c.StreamId.ToString()).ToList());
         }
+
+        /// <summary>
+        /// The whole favourites list that AddToFavourites saves.
+        /// </summary>
+        protected virtual IEnumerable<Channel> FavouriteChannels => SortedChannels[0];
 
         public string SearchKey
         {

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using MediaPlaying.Helpers;
-using Shared.Models.Helpers;
 using Shared.Models.Models;
 
 namespace MediaPlaying.ViewModels
@@ -23,12 +23,16 @@ namespace MediaPlaying.ViewModels
             }
         }
 
+        /// <summary>
+        /// A search can hide favourites from SortedChannels[0]; the snapshot holds them all.
+        /// </summary>
+        protected override IEnumerable<Channel> FavouriteChannels => _sortedChannelBackup[0];
+
         public override void AddToFavourites(Channel channel)
         {
-            base.AddToFavourites(channel);
-
             // Toggles the same way as the base so the snapshot's Favourites group matches
-            // SortedChannels[0]. This assumes index 0 in both collections is Favourites.
+            // SortedChannels[0], before the base saves FavouriteChannels. This assumes index 0 in
+            // both collections is Favourites.
             if (_sortedChannelBackup[0].Contains(channel))
             {
                 _sortedChannelBackup[0].Remove(channel);
@@ -38,8 +42,7 @@ namespace MediaPlaying.ViewModels
                 _sortedChannelBackup[0].Add(channel);
             }
 
-            // A search can hide favourites from SortedChannels[0], so the snapshot's whole list is saved.
-            Settings.SetFavourites(_sortedChannelBackup[0].Select(c => c.StreamId.ToString()).ToList());
+            base.AddToFavourites(channel);
         }
 
         protected override void Search(string value)

@@ -225,8 +225,7 @@ namespace MediaPlaying.Views
                 // aligns it to the end of the view.
                 if (((ChannelCategory)e.Item).CategoryId == "Favourites")
                 {
-                    if (viewModel.SortedChannels.Count > 1)
-                        ChannelList.ScrollTo(viewModel.SortedChannels[1][0], ScrollToPosition.End, false);
+                    ChannelList.ScrollTo(viewModel.SortedChannels[1][0], ScrollToPosition.End, false);
                 }
                 else
                 {
