@@ -1,5 +1,8 @@
 using System;
 using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Authentication.Services;
 using Garnolio.IPTV.Droid;
@@ -33,6 +36,24 @@ namespace GarnolioIPTV.Tests
         public async Task AnAnswerThatIsNotJsonReadsAsNotSignedIn()
         {
             var answer = await new HttpService().GetAsync<LoginInfo>($"http://127.0.0.1:{LauncherSession.PanelPort}/not_the_panel_api.php");
+            Assert.False(answer.IsLoggedIn);
+
+            // An error page that comes back with 200 OK
+            var page = new TcpListener(IPAddress.Loopback, 0);
+            page.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    using var client = await page.AcceptTcpClientAsync();
+                    var stream = client.GetStream();
+                    await stream.ReadAsync(new byte[4096]);
+                    await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 13\r\nConnection: close\r\n\r\n<html></html>"));
+                }
+            });
+            answer = await new HttpService().GetAsync<LoginInfo>($"http://127.0.0.1:{((IPEndPoint)page.LocalEndpoint).Port}/panel_api.php")
+                .WaitAsync(TimeSpan.FromSeconds(10));
+            page.Stop();
             Assert.False(answer.IsLoggedIn);
         }
 

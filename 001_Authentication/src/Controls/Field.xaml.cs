@@ -39,6 +39,10 @@ namespace Authentication.Controls
                     ((Label)(layout.Children)[0]).Text = title;
                     ((Label)(layout.Children)[1]).Text = value1;
                 }
+
+                // Value and Title go on writing to the labels that now hold them.
+                titleLabel = (Label)layout.Children[value ? 1 : 0];
+                valueLabel = (Label)layout.Children[value ? 0 : 1];
             }
         }
 

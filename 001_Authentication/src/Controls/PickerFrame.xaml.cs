@@ -14,7 +14,7 @@ namespace Authentication.Controls
                 null, OnSelectedItemChanged);
 
         public static readonly BindableProperty ItemsSourceProperty =
-            BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(PickerFrame), null, BindingMode.OneWayToSource,
+            BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(PickerFrame), null, BindingMode.OneWay,
                 null, OnItemsSourceChanged);
 
         public PickerFrame()

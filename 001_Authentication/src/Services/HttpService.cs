@@ -14,11 +14,12 @@ namespace Authentication.Services
             T result;
 
             var responseString = "";
+            var attempts = 0;
             do
             {
                 responseString = await GetAsync(requestUri);
             }
-            while (!responseString.Equals("") && !IsValidJson(responseString));
+            while (!responseString.Equals("") && !IsValidJson(responseString) && ++attempts < 3);
 
             if (IsValidJson(responseString))
             {
