@@ -95,7 +95,9 @@ namespace GarnolioIPTV.Tests
                 var screen = session.Show();
                 Assert.Contains("  list ChannelListView:\n      City News (white)\n      Business Today (white)\n      Football One (white)\n"
                                 + "      Tennis Live (white)\n      Motor Racing (white)\n      Action Movies (white)\n", screen);
-                session.Send("enter");
+                session.Send("up");
+                Assert.Contains("search bar SearchBar: \"\" (placeholder: ) [focused]", session.Show());
+                session.Send("enter", "enter");
                 Assert.Contains("search bar SearchBar: \"\" (placeholder: ) [focused]", session.Show());
                 session.Send("enter", "down", "down", "yellow");
                 Assert.Contains("> Business Today (yellow)", session.Show());

@@ -202,9 +202,9 @@ namespace MediaPlaying.ViewModels
                 return;
             }
 
-            // Up from the first channel does not wrap. Outside full screen it raises SearchChannel
-            // so the view can move focus to search.
-            if (SelectedChannel == null || SelectedChannel == Channels?.First())
+            // Up from the first channel, or from one that a search left out, does not wrap. Outside
+            // full screen it raises SearchChannel so the view can move focus to search.
+            if (SelectedChannel == null || SelectedChannel == Channels?.First() || !Channels.Contains(SelectedChannel))
             {
                 if (!_isFullScreen)
                 {

@@ -108,10 +108,15 @@ namespace MediaPlaying.Views
 
         void OnImageTapped(object sender, EventArgs e)
         {
-            
+            // A tap in full screen leaves it, as back does.
+            if (_screenStatus == ScreenStatus.Fullscreen)
+            {
+                Minimize();
+                return;
+            }
+
             SetFullScreen();
-            // SetFullScreen always sets the status, so a tap never minimizes; only the player flag
-            // toggles.
+            // This flips the player flag, which is off out of full screen, to on.
             VideoPlayer.IsFullScreen = !VideoPlayer.IsFullScreen;
         }
 

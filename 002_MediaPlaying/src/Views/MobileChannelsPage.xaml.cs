@@ -127,9 +127,16 @@ namespace MediaPlaying.Views
 
         void OnImageTapped(object sender, System.EventArgs e)
         {
+            // A tap in full screen leaves it, as back does.
+            if (_screenStatus == ScreenStatus.Fullscreen)
+            {
+                Minimize();
+                return;
+            }
+
             SetFullScreen();
-            // SetFullScreen does not touch IsFullScreen, so this flips the player's own flag on
-            // each tap.
+            // SetFullScreen does not touch IsFullScreen, so this flips the player's own flag, which
+            // is off out of full screen, to on.
             VideoPlayer.IsFullScreen = !VideoPlayer.IsFullScreen;
         }
 
