@@ -122,12 +122,12 @@ namespace Garnolio.IPTV.Droid
                 return true;
             }
 
-            // The base handler runs before the listener sees the key and again for the return
-            // value, so it handles each event twice.
-            base.OnKeyDown(keyCode, e);
+            // The base handler runs once, before the listener sees the key, and its answer is
+            // returned.
+            var handled = base.OnKeyDown(keyCode, e);
             RemoteKeysService.OnKeyDown(keyCode, keyListener);
 
-            return base.OnKeyDown(keyCode, e);
+            return handled;
         }
 
         private void OnCinemaModeEvent(object sender, bool cenimaMode)
