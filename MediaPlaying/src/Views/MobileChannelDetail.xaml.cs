@@ -37,30 +37,30 @@ namespace MediaPlaying.Views
         /// </summary>
         private void OnResume(object obj)
         {
-            var AbLayout = (AbsoluteLayout)InternalChildren.First();
+            var mainLayout = (AbsoluteLayout)InternalChildren.First();
             VideoPlayer = new VideoPlayerView();
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += OnImageTapped;
             VideoPlayer.GestureRecognizers.Add(tapGestureRecognizer);
-            var bind = BindingContext as MobileChannelsPageViewModel;
+            var viewModel = BindingContext as MobileChannelsPageViewModel;
             // Without a view model binding context the new player has no source until one is set
             // elsewhere.
-            if (bind != null)
-                VideoPlayer.SetBinding(VideoPlayerView.VideoSourceProperty, new Binding(){Source = bind, Path = "SelectedChannel.DirectSource", Mode = BindingMode.TwoWay, UpdateSourceEventName = "OnPropertyChanged"});
+            if (viewModel != null)
+                VideoPlayer.SetBinding(VideoPlayerView.VideoSourceProperty, new Binding(){Source = viewModel, Path = "SelectedChannel.DirectSource", Mode = BindingMode.TwoWay, UpdateSourceEventName = "OnPropertyChanged"});
             // Minimize runs before the player is added, so the rebuilt player always starts out of
             // full screen whatever state the page was in.
             Minimize();
 
-            AbLayout.Children.Add(VideoPlayer);
+            mainLayout.Children.Add(VideoPlayer);
         }
 
         private void OnSleep(object obj)
         {
-            var AbLayout = (AbsoluteLayout)InternalChildren.First();
+            var mainLayout = (AbsoluteLayout)InternalChildren.First();
 
             // Throws if the player is not a child, for example on a second Sleep without a Resume
             // in between.
-            AbLayout.Children.RemoveAt(AbLayout.Children.IndexOf(VideoPlayer));
+            mainLayout.Children.RemoveAt(mainLayout.Children.IndexOf(VideoPlayer));
         }
 
         protected override async void OnAppearing()

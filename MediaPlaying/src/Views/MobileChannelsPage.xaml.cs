@@ -223,9 +223,9 @@ namespace MediaPlaying.Views
             if (viewModel != null)
             {
                 // A search can hide the tapped category's group; the list is then left as it is.
-                var groupIndex = viewModel.SortedChannels
+                var categoryGroup = viewModel.SortedChannels
                                     .FirstOrDefault(c => c.Key.CategoryId == ((ChannelCategory)e.Item).CategoryId);
-                if (groupIndex == null)
+                if (categoryGroup == null)
                     return;
 
                 // Favourites scrolls to the first item of group 1, not to a Favourites group, and
@@ -237,7 +237,7 @@ namespace MediaPlaying.Views
                 else
                 {
                     // indexing [0] throws on an empty group.
-                    ChannelList.ScrollTo(groupIndex[0], ScrollToPosition.Center, false);
+                    ChannelList.ScrollTo(categoryGroup[0], ScrollToPosition.Center, false);
                 }
             }
         }
