@@ -21,23 +21,17 @@ namespace Authentication.Controls
                 {
                     HorizontalOptions = LayoutOptions.End;
 
-                    var title = Title;
-                    var value1 = Value;
-
-                    ((Label)(layout.Children)[1]).Text = title;
+                    ((Label)(layout.Children)[1]).Text = Title;
                     ((Label)(layout.Children)[1]).FontAttributes = FontAttributes.Bold;
-                    ((Label)(layout.Children)[0]).Text = value1;
+                    ((Label)(layout.Children)[0]).Text = Value;
                     ((Label)(layout.Children)[0]).FontAttributes = FontAttributes.None;
                 }
                 else
                 {
                     HorizontalOptions = LayoutOptions.Start;
 
-                    var title = Title;
-                    var value1 = Value;
-
-                    ((Label)(layout.Children)[0]).Text = title;
-                    ((Label)(layout.Children)[1]).Text = value1;
+                    ((Label)(layout.Children)[0]).Text = Title;
+                    ((Label)(layout.Children)[1]).Text = Value;
                 }
 
                 // Value and Title go on writing to the labels that now hold them.

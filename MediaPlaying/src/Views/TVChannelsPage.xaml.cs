@@ -145,8 +145,7 @@ namespace MediaPlaying.Views
 					if (!string.IsNullOrEmpty(searchKey))
 					{
 						// Drops the last character. An empty or null key is left unchanged.
-						string keyToUse = searchKey.Remove(searchKey.Length - 1);
-						vm.SearchKey = keyToUse;
+						vm.SearchKey = searchKey.Remove(searchKey.Length - 1);
 					}
 
 					break;

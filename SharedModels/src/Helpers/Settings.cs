@@ -141,9 +141,9 @@ namespace Shared.Models.Helpers
 
         public static ThemeColor ThemeColor
         {
-            // The theme is stored as its int value and falls back to 0, which is ThemeColor.Dark
-            // as the first member. Reordering the enum changes what stored values mean.
-            get => (ThemeColor)AppSettings.GetValueOrDefault(ThemeColorKey, 0);
+            // The theme is stored as its int value and falls back to ThemeColorDefault. Reordering
+            // the enum changes what stored values mean.
+            get => (ThemeColor)AppSettings.GetValueOrDefault(ThemeColorKey, (int)ThemeColorDefault);
             set => AppSettings.AddOrUpdateValue(ThemeColorKey, (int)value);
         }
 
