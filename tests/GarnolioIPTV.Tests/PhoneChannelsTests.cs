@@ -5,7 +5,7 @@ using Xunit;
 namespace GarnolioIPTV.Tests
 {
     /// <summary>
-    /// Job 6: the phone's channel screen, through the launcher.
+    /// The phone's channel screen, through the launcher.
     /// </summary>
     public class PhoneChannelsTests
     {

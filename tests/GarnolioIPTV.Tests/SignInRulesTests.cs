@@ -15,7 +15,7 @@ namespace GarnolioIPTV.Tests
 {
     /// <summary>
     /// The rules sign-in and the login page's texts rest on: reading the panel's answer, and
-    /// TranslateExtension (job 8).
+    /// TranslateExtension.
     /// </summary>
     public class SignInRulesTests
     {

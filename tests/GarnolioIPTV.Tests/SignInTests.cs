@@ -5,7 +5,7 @@ using Xunit;
 namespace GarnolioIPTV.Tests
 {
     /// <summary>
-    /// Jobs 1, 3 and 4: the phone's start and sign-in, through the launcher.
+    /// The phone's start and sign-in, through the launcher.
     /// </summary>
     public class SignInTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace GarnolioIPTV.Tests
 {
     /// <summary>
-    /// Jobs 2, 5 and 7: the TV's start, sign-in and channel screen by remote, through the launcher.
+    /// The TV's start, sign-in and channel screen by remote, through the launcher.
     /// </summary>
     public class TvTests
     {
